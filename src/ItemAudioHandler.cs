@@ -14,8 +14,7 @@ public class ItemAudioHandler : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Index must be 0 to 3. The pitch is added, not set, so it climbs across calls until another
-	/// clip resets it to 1.
+	/// Index must be 0 to 3. The pitch is 1 plus the given rise.
 	/// </summary>
 	public void playEatGoodItem(int eatGoodItemSound, float pitch)
 	{
@@ -23,7 +22,7 @@ public class ItemAudioHandler : MonoBehaviour
 		if(!audioSource.isPlaying)
 		{
 			audioSource.clip = sfxEatGoodItem[eatGoodItemSound];
-			audioSource.pitch += pitch;
+			audioSource.pitch = 1.0f + pitch;
 			audioSource.Play();
 			
 			// This changes only the local copy; the caller keeps its own counter.

@@ -33,9 +33,8 @@ public class MainCharAnim : MonoBehaviour
 		audioSource.loop = false;
 		
 		Random.seed = Mathf.FloorToInt(Time.fixedTime);
-		// The upper bound is exclusive, so this is always 1 and the first death plays
-		// "ChopsDeath2".
-		deathAnim = Random.Range(1, 2);
+		// The upper bound is exclusive, so this picks 1 or 2.
+		deathAnim = Random.Range(1, 3);
 	}
 
 	public void setGameOver(bool setting)

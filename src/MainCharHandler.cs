@@ -180,6 +180,7 @@ public class MainCharHandler : MonoBehaviour
 		scoreHandler.updateCheckpoint(curScore, checkpoint);
 		spawnObjects.setFirstCheckpoint(checkpoint);
 		badItemsEaten = 0;
+		animHandler.setBadItemsEaten(badItemsEaten);
 		setGameOver(false);
 		bombMissIcon[0].playBombMissHidden();
 		bombMissIcon[1].playBombMissHidden();
@@ -404,26 +405,26 @@ public class MainCharHandler : MonoBehaviour
 			highScore = gameData.highScore;
 			highCombo = gameData.highCombo;
 			totalGoodItems = gameData.totalGoodItems;
+			NCStoreHandler.bAdsRemoved = gameData.bAdsRemoved;
 			gameDataFile.Close();
 			
-			// These "total" unlocks use highScore here but totalGoodItems during play.
-			if(highScore >= 500)
+			if(totalGoodItems >= 500)
 			{
 				socialHandler.unlockAchievement ("500total");
 			}
-			if(highScore >= 1000)
+			if(totalGoodItems >= 1000)
 			{
 				socialHandler.unlockAchievement ("1000total");
 			}
-			if(highScore >= 2500)
+			if(totalGoodItems >= 2500)
 			{
 				socialHandler.unlockAchievement ("2500total");
 			}
-			if(highScore >= 5000)
+			if(totalGoodItems >= 5000)
 			{
 				socialHandler.unlockAchievement ("5000total");
 			}
-			if(highScore >= 10000)
+			if(totalGoodItems >= 10000)
 			{
 				socialHandler.unlockAchievement ("10000total");
 			}
@@ -486,7 +487,7 @@ public class MainCharHandler : MonoBehaviour
 		if(!bMouthPenalty && bMouthOpen)
 		{
 			animHandler.playAnim ("ChopsQuickClose");
-			audioSource.clip = sfxOpenMouth;
+			audioSource.clip = sfxCloseMouth;
 			audioSource.Play();
 		}
 		bMouthOpen = false;
@@ -534,6 +535,7 @@ public class MainCharHandler : MonoBehaviour
 			bombMissIcon[badItemsEaten].playBombMissAppear();
 			shadowHandler.playChopsShadowBombHit();
 			badItemsEaten++;
+			animHandler.setBadItemsEaten(badItemsEaten);
 			if(badItemsEaten == 1 || badItemsEaten == 2)
 			{
 				animHandler.playAnim ("ChopsNomBadItem");
