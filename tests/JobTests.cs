@@ -1,0 +1,334 @@
+using System.Linq;
+using System.Runtime.Serialization;
+using ChartboostSDK;
+using KHD;
+using UnityEngine;
+using UnityEngine.Purchasing;
+using Xunit;
+
+/// <summary>
+/// One test a job (shared/jobs.md), in its order.
+/// </summary>
+public class JobTests : Play
+{
+	[Fact]
+	public void StartRound_ClickAfterTwoSeconds()
+	{
+		Run("wait 1.5");
+		int cached = Chartboost.cached;
+		Run("down", "up");
+		Assert.True(Main.bGameOver);
+		Run("wait 0.6", "down", "up");
+		Assert.False(Main.bGameOver);
+		Assert.Equal(1f, Cutoff("LifeBar"));
+		Assert.All(new[] { "BombMiss1", "BombMiss2", "BombMiss3" }, icon => Assert.Equal("BombMissHidden", State(icon)));
+		Assert.Equal("BGSceneTransition", State("BG"));
+		Assert.Equal("bgmGame", Audio("BGAudio").clip.name);
+		Assert.Equal("Started Gameplay", SingletonCrossSceneAutoCreate<FlurryAnalytics>.Instance.events.Last());
+		Assert.Equal(cached + 1, Chartboost.cached);
+		Assert.DoesNotContain("total=", Run("wait 1.4"));
+		Assert.Null(GameScene.NextItem());
+		Assert.Contains("total=0", Run("wait 0.2"));
+		Assert.Equal("GoodItem", GameScene.NextItem().name);
+	}
+
+	[Fact]
+	public void Mouth_OpensOnHoldAndClosesOnRelease()
+	{
+		StartRound();
+		Assert.Contains("chops=ChopsQuickOpen", Run("down"));
+		Assert.Equal("sfxOpenMouth", Audio("Chops").clip.name);
+		Assert.Contains("chops=ChopsOpen", Run("wait 0.5"));
+		Assert.Contains("chops=ChopsQuickClose", Run("up"));
+		Assert.Equal("sfxCloseMouth", Audio("Chops").clip.name);
+		Assert.True(Audio("Chops").isPlaying);
+		Assert.Contains("chops=ChopsClosed", Run("wait 0.5"));
+	}
+
+	[Fact]
+	public void GoodItem_EatenRaisesScoresBarAndPitch()
+	{
+		StartRound();
+		Hit(5, NotBomb);
+		Assert.Contains("total=5 chops=ChopsNom", scene.Screen());
+		Assert.Equal(0.5f, Cutoff("LifeBar"), 3);
+		Assert.Equal(1.125f, Audio("ItemAudio").pitch, 3);
+		Hit(5, NotBomb);
+		Assert.Contains("total=10 combo=10", scene.Screen());
+	}
+
+	[Fact]
+	public void Checkpoint_BelchRefillThenCoin()
+	{
+		StartRound();
+		Hit(10, NotBomb);
+		Assert.Equal("ChopsBelch", State("Chops"));
+		Assert.Equal("sfxLevelUpBurp", Audio("Chops").clip.name);
+		Assert.Equal("BGTransition", State("BG"));
+		Assert.Equal("TimeBarRefill", State("TimeBar"));
+		Assert.Equal("NomsRefill", State("Noms"));
+		Assert.Equal(1f, Cutoff("LifeBar"));
+		Run("wait 0.45");
+		Assert.Null(GameScene.NextItem());
+		Until(() => GameScene.NextItem() != null);
+		Assert.Equal("Coin", GameScene.NextItem().name);
+		Hit(1, NotBomb);
+		Assert.Equal(0.95f, Cutoff("LifeBar"), 3);
+	}
+
+	[Fact]
+	public void Pour_At200ComboThrowsFastGoodItemsWithoutTimeout()
+	{
+		StartRound();
+		TextMesh combo = GameObject.Find("ComboScore").GetComponent<TextMesh>();
+		Until(() => combo.text == "200" || GameScene.NextItem() != null && Run(GameScene.NextItem().name == "BadItem" ? "up" : "down", "hit") == null);
+		Assert.Contains("GOOD ITEM POUR", Log);
+		Assert.Equal("ComboScoreBGShake", State("ComboScoreBG"));
+		Assert.Equal(110, combo.fontSize);
+		Assert.Equal("NCPourFlash", State("ExplodeFlash"));
+		Assert.Equal("ChopsBelch", State("Chops"));
+		Run("wait 7");
+		Assert.False(Main.bGameOver);
+		string[] thrown = Engine.Objects.Select(o => o.GetComponent<ItemHandler>()).Where(h => h != null && !h.bCollided).Select(h => h.gameObject.name).ToArray();
+		Assert.True(thrown.Count(item => item == "GoodItem") >= 50);
+		Assert.DoesNotContain("BadItem", thrown);
+	}
+
+	[Fact]
+	public void Bombs_PenaltyIconsAndThirdEndsRound()
+	{
+		StartRound();
+		Run("down");
+		Throw("BadItem");
+		Assert.Equal("BombMissAppear", State("BombMiss1"));
+		Assert.Equal("NCBombExplodeFlash", State("ExplodeFlash"));
+		Assert.Equal("CameraBombShake", State("Camera"));
+		Assert.Equal("ChopsShadowBombHit", State("ChopsShadow"));
+		Assert.Equal("ChopsNomBadItem", State("Chops"));
+		Throw("BadItem");
+		Assert.Equal("BombMissHidden", State("BombMiss2"));
+		Run("wait 1.1", "down");
+		Throw("BadItem");
+		Assert.Equal("BombMissAppear", State("BombMiss2"));
+		Run("up", "wait 1.1");
+		Assert.Equal("ChopsClosedNeutral", State("Chops"));
+		Run("down");
+		Throw("BadItem");
+		Assert.True(Main.bGameOver);
+		Assert.Equal(1, Count("ChopsExplosion(Clone)"));
+		Assert.Equal("Noms3Bombs", State("Noms"));
+		Assert.Equal("NCGameOver", State("NCTimeUp"));
+	}
+
+	[Fact]
+	public void ClosedMouth_GoodItemsSplatBombsBump()
+	{
+		StartRound();
+		Hit(10, NotBomb);
+		Run("up", "wait 1");
+		Throw("GoodItem");
+		Assert.Equal("ChopsSplat1", State("Chops"));
+		Assert.DoesNotContain("combo=", scene.Screen());
+		Assert.Equal("sfxGoodItemSplat", Audio("ItemAudio").clip.name);
+		Throw("GoodItem");
+		Throw("GoodItem");
+		Assert.Equal("ChopsSplat3", State("Chops"));
+		Throw("GoodItem");
+		Assert.Equal("ChopsSplat1", State("Chops"));
+		GameObject bomb = Throw("BadItem");
+		Assert.Equal(-10f, bomb.GetComponent<Rigidbody2D>().velocity.x);
+		Assert.Equal("BadItemDestroy", bomb.GetComponent<Animator>().currentState);
+		Assert.Equal(1, Count("BadItemBump(Clone)"));
+		Assert.Equal("sfxItemBump", Audio("ItemAudio").clip.name);
+		Assert.Equal("ChopsBadItemBump", State("Chops"));
+	}
+
+	[Fact]
+	public void Coin_EatenWithFlashAndSound()
+	{
+		StartRound();
+		Hit(11, NotBomb);
+		Assert.Contains("total=11", scene.Screen());
+		Assert.Equal("ChopsNomCoin", State("Chops"));
+		Assert.Equal("NCCoinFlash", State("ExplodeFlash"));
+		Assert.Equal("sfxEatCoin", Audio("Chops").clip.name);
+	}
+
+	[Fact]
+	public void TimeUp_AfterLimitOfThrownGoodItems()
+	{
+		StartRound();
+		Until(() => Main.bGameOver);
+		Assert.Equal(15, Count("GoodItem"));
+		Assert.Equal("NCTimeFlash", State("ExplodeFlash"));
+		Assert.Equal("CameraTime", State("Camera"));
+		Assert.Equal("ChopsTime", State("Chops"));
+		Assert.Equal("NomsTime", State("Noms"));
+		Assert.Equal("NomsBackingWhistleAnim", State("NomsBacking"));
+		Assert.Equal("sfxNomsWhistle", Audio("Noms").clip.name);
+		Assert.Equal("NCTimeUp", State("NCTimeUp"));
+	}
+
+	[Fact]
+	public void EndScreen_ShowsScoresThenClickReturnsToTitle()
+	{
+		StartRound();
+		Hit(3, NotBomb);
+		TimeUp();
+		Assert.EndsWith("score=3 best=3", scene.Screen());
+		Assert.DoesNotContain("total=", scene.Screen());
+		Assert.Equal("BombMissDisappear", State("BombMiss1"));
+		Assert.Equal("NCButtonVisible", State("StoreButton"));
+		Assert.Null(State("RestoreButton"));
+		Run("wait 0.5");
+		Assert.Equal("NCButtonAppear", State("RestoreButton"));
+		Assert.DoesNotContain("score=", Run("down"));
+		Assert.Equal("NCButtonDisappear", State("RestoreButton"));
+		Assert.Equal("bgmTitle", Audio("BGAudio").clip.name);
+		Run("down", "up", "wait 1.9", "down");
+		Assert.True(Main.bGameOver);
+		Run("wait 0.2", "down");
+		Assert.False(Main.bGameOver);
+		Assert.Equal("0", GameObject.Find("TotalScore").GetComponent<TextMesh>().text);
+	}
+
+	[Fact]
+	public void Save_ReadBackAtNextLaunch()
+	{
+		StartRound();
+		Hit(3, NotBomb);
+		TimeUp();
+		Launch();
+		StartRound();
+		TimeUp();
+		Assert.EndsWith("score=0 best=3", scene.Screen());
+	}
+
+	[Fact]
+	public void Save_OtherTypeRefusedByBinder()
+	{
+		Save(new System.Collections.Generic.List<int>());
+		Launch();
+		Assert.Throws<SerializationException>(() => Engine.Frame());
+	}
+
+	[Fact]
+	public void Achievements_ReportedOnceAndNotResent()
+	{
+		Save(new GameData { totalGoodItems = 499 });
+		Launch();
+		StartRound();
+		Hit(2, NotBomb);
+		Save(new GameData { totalGoodItems = 999 });
+		Launch();
+		StartRound();
+		Hit(1, NotBomb);
+		string[] reported = Log.Split('\n').Where(line => line.StartsWith("Ach SUCCESS")).ToArray();
+		Assert.Equal(2, reported.Length);
+		Assert.Matches(@"^Ach SUCCESS: (\w+\.)+500total\s*$", reported[0]);
+		Assert.Matches(@"^Ach SUCCESS: (\w+\.)+1000total\s*$", reported[1]);
+	}
+
+	[Fact]
+	public void Leaderboards_ScoresAtGameOverAndButton()
+	{
+		StartRound();
+		Hit(3, NotBomb);
+		TimeUp();
+		Assert.Contains("HighScoreChops updated: 3", Log);
+		Assert.Contains("MaxComboChops updated: 3", Log);
+		Run("press leaderboards");
+		Assert.Equal("NCButtonLeaderboardsIconDepressed", State("LeaderboardsIcon"));
+		Assert.Contains("Leaderboard HighScoreChops: ", Log);
+	}
+
+	[Fact]
+	public void Interstitial_EveryThirdGameOver()
+	{
+		int shown = Chartboost.shown;
+		GameOvers(2);
+		Assert.Equal(shown, Chartboost.shown);
+		GameOvers(1);
+		Assert.Equal(shown + 1, Chartboost.shown);
+	}
+
+	[Fact]
+	public void RemoveAds_UnpaidFailsPaidStopsAdsAfterRestart()
+	{
+		Run("wait 0.1", "press store");
+		Assert.Equal("NCButtonTap", State("StoreButton"));
+		Assert.Equal("NCButtonAdsIconDepressed", State("StoreIcon"));
+		Assert.Equal("sfxPressed", Audio("StoreButton").clip.name);
+		Assert.Contains("OnPurchaseFailed: FAIL", Log);
+		Assert.False(NCStoreHandler.bAdsRemoved);
+		UnityPurchasing.SetPaid("Remove Ads", true);
+		Run("press store");
+		Assert.True(NCStoreHandler.bAdsRemoved);
+		GameOvers(1);
+		Launch();
+		int shown = Chartboost.shown;
+		GameOvers(3);
+		Assert.True(NCStoreHandler.bAdsRemoved);
+		Assert.Equal(shown, Chartboost.shown);
+	}
+
+	[Fact]
+	public void Restore_LogsAnswerAndPaidTurnsAdsOff()
+	{
+		Run("wait 0.1", "press restore");
+		Assert.Equal("NCButtonTap", State("RestoreButton"));
+		Assert.Equal("NCButtonRestoreIconDepressed", State("RestoreIcon"));
+		Assert.Contains("RestorePurchases continuing: True", Log);
+		Assert.False(NCStoreHandler.bAdsRemoved);
+		UnityPurchasing.SetPaid("Remove Ads", true);
+		Run("press restore");
+		Assert.True(NCStoreHandler.bAdsRemoved);
+	}
+
+	[Fact]
+	public void Thrower_AlternatesClipsAndRefillBlocks()
+	{
+		StartRound();
+		Assert.Equal("NomsFire", State("Noms"));
+		Assert.Equal("sfxNomsGoodItemPop", Audio("Noms").clip.name);
+		Hit(1, NotBomb);
+		Until(() => GameScene.NextItem() != null);
+		Assert.Equal("NomsFire2", State("Noms"));
+		Until(() => GameScene.NextItem()?.name == "BadItem" || GameScene.NextItem() != null && Run("down", "hit") == null);
+		Assert.Equal("NomsFire3", State("Noms"));
+		Assert.Equal("sfxNomsBadItemPop", Audio("Noms").clip.name);
+		NomsHandler noms = GameScene.Find<NomsHandler>();
+		noms.playNomsRefill();
+		noms.playNomsFireGoodItem();
+		Assert.Equal("NomsRefill", State("Noms"));
+		Run("wait 0.5");
+		noms.playNomsFireGoodItem();
+		Assert.StartsWith("NomsFire", State("Noms"));
+	}
+
+	[Fact]
+	public void Icons_DepressThenReturn()
+	{
+		Run("wait 0.1");
+		foreach (string icon in new[] { "Achievements", "Leaderboards", "LootsieAchievements", "LootsieRewards" })
+		{
+			Run("press " + icon.ToLower());
+			Assert.Equal("NCButton" + icon + "IconDepressed", State(icon + "Icon"));
+			Run("wait 0.5");
+			Assert.Equal("NCButton" + icon + "Icon", State(icon + "Icon"));
+		}
+	}
+
+	[Fact]
+	public void Belch_ThrownItemsLeave()
+	{
+		StartRound();
+		Hit(9, NotBomb);
+		Until(() => Count("GoodItem") == 2);
+		Run("down", "hit");
+		GameObject left = GameScene.NextItem();
+		Assert.Equal("GoodItemDestroy", left.GetComponent<Animator>().currentState);
+		Run("wait 0.5");
+		Assert.Equal(0, Count("GoodItem"));
+	}
+}
