@@ -10,28 +10,17 @@ namespace UnityEngine.Purchasing
 {
 	public enum ProductType
 	{
-		Consumable,
-		NonConsumable,
-		Subscription
+		NonConsumable
 	}
 
 	public enum InitializationFailureReason
 	{
-		PurchasingUnavailable,
-		NoProductsAvailable,
-		AppNotKnown
+		PurchasingUnavailable
 	}
 
 	public enum PurchaseFailureReason
 	{
-		PurchasingUnavailable,
-		ExistingPurchasePending,
-		ProductUnavailable,
-		SignatureInvalid,
-		UserCancelled,
-		PaymentDeclined,
-		DuplicateTransaction,
-		Unknown
+		PaymentDeclined
 	}
 
 	public enum PurchaseProcessingResult
@@ -124,7 +113,7 @@ namespace UnityEngine.Purchasing
 		{
 			string store = Application.platform == RuntimePlatform.Android ? GooglePlay.Name : AppleAppStore.Name;
 			string storeId = storeIDs.FirstOrDefault(s => s.Key == store).Value ?? id;
-			products.Add(new Product { definition = new ProductDefinition { id = id, storeSpecificId = storeId, type = type } });
+			products.Add(new Product { definition = new ProductDefinition { id = id, storeSpecificId = storeId } });
 			return this;
 		}
 	}
@@ -133,7 +122,6 @@ namespace UnityEngine.Purchasing
 	{
 		public string id;
 		public string storeSpecificId;
-		public ProductType type;
 	}
 
 	public class Product

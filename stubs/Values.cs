@@ -20,13 +20,6 @@ namespace UnityEngine
 	{
 		public float x, y, z;
 		public static readonly Vector3 zero = new Vector3();
-
-		public Vector3(float x, float y, float z)
-		{
-			this.x = x;
-			this.y = y;
-			this.z = z;
-		}
 	}
 
 	public struct Quaternion
@@ -138,10 +131,7 @@ namespace UnityEngine
 	public enum TouchPhase
 	{
 		Began,
-		Moved,
-		Stationary,
-		Ended,
-		Canceled
+		Ended
 	}
 
 	public struct Touch
