@@ -162,7 +162,7 @@ public class GameScene
 			break;
 		default:
 			if (words[0] != "wait")
-				throw new ArgumentException("Unknown command: " + command);
+				return "Unknown command: " + command;
 			Engine.Run(float.Parse(words[1], CultureInfo.InvariantCulture));
 			break;
 		}
