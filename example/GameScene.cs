@@ -32,7 +32,7 @@ public class GameScene
 		"NCButtonAdsIconDepressed NCButtonRestoreIconDepressed NCButtonAchievementsIconDepressed NCButtonLeaderboardsIconDepressed NCButtonLootsieAchievementsIconDepressed NCButtonLootsieRewardsIconDepressed: iconDepressedCompleted"
 	};
 	private static readonly Type anim = typeof(Animator), audio = typeof(AudioSource), text = typeof(TextMesh), mesh = typeof(MeshRenderer), sprite = typeof(SpriteRenderer);
-	public readonly GameObject chops;
+	public readonly GameObject character;
 
 	public GameScene(string dataPath)
 	{
@@ -40,9 +40,9 @@ public class GameScene
 		Application.persistentDataPath = dataPath;
 		Animator.clipEvents = clipEvents.Select(e => e.Split(':')).SelectMany(e => e[0].Split(' ').Select(state => (state, methods: e[1].Trim().Split(' ')))).ToDictionary(e => e.state, e => e.methods);
 
-		chops = Make("Chops", typeof(MainCharHandler), typeof(MainCharAnim), typeof(ScoreHandler), typeof(SpawnObjects), typeof(SocialHandler), typeof(MyLootsieTester), typeof(ELHHandler), anim, audio, sprite);
-		chops.GetComponent<Animator>().Play("ChopsClosed");
-		MainCharHandler main = chops.GetComponent<MainCharHandler>();
+		character = Make("Character", typeof(MainCharHandler), typeof(MainCharAnim), typeof(ScoreHandler), typeof(SpawnObjects), typeof(SocialHandler), typeof(MyLootsieTester), typeof(ELHHandler), anim, audio, sprite);
+		character.GetComponent<Animator>().Play("ChopsClosed");
+		MainCharHandler main = character.GetComponent<MainCharHandler>();
 		CameraAnimHandler gameCamera = Add<CameraAnimHandler>("Camera", anim);
 		main.bgHandler = Add<BGTransitionAnimHandler>("BG", anim);
 		main.explodeFlash = Add<ExplodeFlashAnimHandler>("ExplodeFlash", anim);
@@ -53,19 +53,19 @@ public class GameScene
 		main.shadowHandler = Add<ChopsShadowHandler>("ChopsShadow", anim);
 		main.itemAudioHandler = Add<ItemAudioHandler>("ItemAudio", audio);
 
-		MainCharAnim charAnim = chops.GetComponent<MainCharAnim>();
+		MainCharAnim charAnim = character.GetComponent<MainCharAnim>();
 		charAnim.chopsExplosion = Prefab(Make("ChopsExplosion", typeof(ChopsExplosion), anim, sprite));
 		charAnim.chopsExplosion.GetComponent<Animator>().Play("ChopsExplosion");
 		charAnim.badItemBump = Prefab(Make("BadItemBump", anim, sprite));
 
-		ScoreHandler score = chops.GetComponent<ScoreHandler>();
+		ScoreHandler score = character.GetComponent<ScoreHandler>();
 		score.totalScore = Make("TotalScore", text, mesh, anim);
 		score.comboScore = Make("ComboScore", text, mesh, anim);
 		score.lifeBar = Make("LifeBar", mesh);
 		score.comboScoreBG = Add<ComboScoreBGAnimHandler>("ComboScoreBG", anim);
 		score.totalScoreBG = Add<TotalScoreBGAnimHandler>("TotalScoreBG", anim);
 
-		SpawnObjects spawn = chops.GetComponent<SpawnObjects>();
+		SpawnObjects spawn = character.GetComponent<SpawnObjects>();
 		spawn.goodItem = Item("GoodItem");
 		spawn.badItem = Item("BadItem");
 		spawn.coin = Item("Coin");
@@ -76,7 +76,7 @@ public class GameScene
 		spawn.timeBarMesh = spawn.timeBar.GetComponent<MeshRenderer>();
 		spawn.gameCamera = gameCamera;
 
-		ELHHandler elh = chops.GetComponent<ELHHandler>();
+		ELHHandler elh = character.GetComponent<ELHHandler>();
 		elh.endText = Make("NCTimeUp", typeof(ELHTextHandler), anim).GetComponent<Animator>();
 		elh.scoreText = Make("ScoreText", text, mesh).GetComponent<TextMesh>();
 		elh.bestText = Make("BestText", text, mesh).GetComponent<TextMesh>();
@@ -138,7 +138,7 @@ public class GameScene
 		case "hit":
 			GameObject item = NextItem();
 			if (item != null)
-				chops.SendMessage("OnCollisionEnter2D", new Collision2D(item));
+				character.SendMessage("OnCollisionEnter2D", new Collision2D(item));
 			Engine.Frame();
 			break;
 		case "press store":
@@ -148,7 +148,7 @@ public class GameScene
 			Find<RestoreHandler>().restorePurchases();
 			break;
 		case "press leaderboards":
-			chops.GetComponent<SocialHandler>().ShowLeaderboard();
+			character.GetComponent<SocialHandler>().ShowLeaderboard();
 			Find<LeaderboardsIconHandler>().playIconDepressed();
 			break;
 		case "press achievements":
@@ -176,7 +176,7 @@ public class GameScene
 			screen += " total=" + GameObject.Find("TotalScore").GetComponent<TextMesh>().text;
 		if (Anim("ComboScoreBG").currentState?.EndsWith("Disappear") == false)
 			screen += " combo=" + GameObject.Find("ComboScore").GetComponent<TextMesh>().text;
-		screen += " chops=" + chops.GetComponent<Animator>().currentState;
+		screen += " clip=" + character.GetComponent<Animator>().currentState;
 		foreach (string shown in new[] { "ScoreText", "BestText" })
 			if (GameObject.Find(shown).GetComponent<MeshRenderer>().enabled)
 				screen += " " + shown.Replace("Text", "").ToLower() + "=" + GameObject.Find(shown).GetComponent<TextMesh>().text;

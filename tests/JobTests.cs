@@ -36,13 +36,13 @@ public class JobTests : Play
 	public void Mouth_OpensOnHoldAndClosesOnRelease()
 	{
 		StartRound();
-		Assert.Contains("chops=ChopsQuickOpen", Run("down"));
-		Assert.Equal("sfxOpenMouth", Audio("Chops").clip.name);
-		Assert.Contains("chops=ChopsOpen", Run("wait 0.5"));
-		Assert.Contains("chops=ChopsQuickClose", Run("up"));
-		Assert.Equal("sfxCloseMouth", Audio("Chops").clip.name);
-		Assert.True(Audio("Chops").isPlaying);
-		Assert.Contains("chops=ChopsClosed", Run("wait 0.5"));
+		Assert.Contains("clip=ChopsQuickOpen", Run("down"));
+		Assert.Equal("sfxOpenMouth", Audio("Character").clip.name);
+		Assert.Contains("clip=ChopsOpen", Run("wait 0.5"));
+		Assert.Contains("clip=ChopsQuickClose", Run("up"));
+		Assert.Equal("sfxCloseMouth", Audio("Character").clip.name);
+		Assert.True(Audio("Character").isPlaying);
+		Assert.Contains("clip=ChopsClosed", Run("wait 0.5"));
 	}
 
 	[Fact]
@@ -50,7 +50,7 @@ public class JobTests : Play
 	{
 		StartRound();
 		Hit(5, NotBomb);
-		Assert.Contains("total=5 chops=ChopsNom", scene.Screen());
+		Assert.Contains("total=5 clip=ChopsNom", scene.Screen());
 		Assert.Equal(0.5f, Cutoff("LifeBar"), 3);
 		Assert.Equal(1.125f, Audio("ItemAudio").pitch, 3);
 		Hit(5, NotBomb);
@@ -62,8 +62,8 @@ public class JobTests : Play
 	{
 		StartRound();
 		Hit(10, NotBomb);
-		Assert.Equal("ChopsBelch", State("Chops"));
-		Assert.Equal("sfxLevelUpBurp", Audio("Chops").clip.name);
+		Assert.Equal("ChopsBelch", State("Character"));
+		Assert.Equal("sfxLevelUpBurp", Audio("Character").clip.name);
 		Assert.Equal("BGTransition", State("BG"));
 		Assert.Equal("TimeBarRefill", State("TimeBar"));
 		Assert.Equal("NomsRefill", State("Noms"));
@@ -86,7 +86,7 @@ public class JobTests : Play
 		Assert.Equal("ComboScoreBGShake", State("ComboScoreBG"));
 		Assert.Equal(110, combo.fontSize);
 		Assert.Equal("NCPourFlash", State("ExplodeFlash"));
-		Assert.Equal("ChopsBelch", State("Chops"));
+		Assert.Equal("ChopsBelch", State("Character"));
 		Run("wait 7");
 		Assert.False(Main.bGameOver);
 		string[] thrown = Engine.Objects.Select(o => o.GetComponent<ItemHandler>()).Where(h => h != null && !h.bCollided).Select(h => h.gameObject.name).ToArray();
@@ -104,14 +104,14 @@ public class JobTests : Play
 		Assert.Equal("NCBombExplodeFlash", State("ExplodeFlash"));
 		Assert.Equal("CameraBombShake", State("Camera"));
 		Assert.Equal("ChopsShadowBombHit", State("ChopsShadow"));
-		Assert.Equal("ChopsNomBadItem", State("Chops"));
+		Assert.Equal("ChopsNomBadItem", State("Character"));
 		Throw("BadItem");
 		Assert.Equal("BombMissHidden", State("BombMiss2"));
 		Run("wait 1.1", "down");
 		Throw("BadItem");
 		Assert.Equal("BombMissAppear", State("BombMiss2"));
 		Run("up", "wait 1.1");
-		Assert.Equal("ChopsClosedNeutral", State("Chops"));
+		Assert.Equal("ChopsClosedNeutral", State("Character"));
 		Run("down");
 		Throw("BadItem");
 		Assert.True(Main.bGameOver);
@@ -127,20 +127,20 @@ public class JobTests : Play
 		Hit(10, NotBomb);
 		Run("up", "wait 1");
 		Throw("GoodItem");
-		Assert.Equal("ChopsSplat1", State("Chops"));
+		Assert.Equal("ChopsSplat1", State("Character"));
 		Assert.DoesNotContain("combo=", scene.Screen());
 		Assert.Equal("sfxGoodItemSplat", Audio("ItemAudio").clip.name);
 		Throw("GoodItem");
 		Throw("GoodItem");
-		Assert.Equal("ChopsSplat3", State("Chops"));
+		Assert.Equal("ChopsSplat3", State("Character"));
 		Throw("GoodItem");
-		Assert.Equal("ChopsSplat1", State("Chops"));
+		Assert.Equal("ChopsSplat1", State("Character"));
 		GameObject bomb = Throw("BadItem");
 		Assert.Equal(-10f, bomb.GetComponent<Rigidbody2D>().velocity.x);
 		Assert.Equal("BadItemDestroy", bomb.GetComponent<Animator>().currentState);
 		Assert.Equal(1, Count("BadItemBump(Clone)"));
 		Assert.Equal("sfxItemBump", Audio("ItemAudio").clip.name);
-		Assert.Equal("ChopsBadItemBump", State("Chops"));
+		Assert.Equal("ChopsBadItemBump", State("Character"));
 	}
 
 	[Fact]
@@ -149,9 +149,9 @@ public class JobTests : Play
 		StartRound();
 		Hit(11, NotBomb);
 		Assert.Contains("total=11", scene.Screen());
-		Assert.Equal("ChopsNomCoin", State("Chops"));
+		Assert.Equal("ChopsNomCoin", State("Character"));
 		Assert.Equal("NCCoinFlash", State("ExplodeFlash"));
-		Assert.Equal("sfxEatCoin", Audio("Chops").clip.name);
+		Assert.Equal("sfxEatCoin", Audio("Character").clip.name);
 	}
 
 	[Fact]
@@ -162,7 +162,7 @@ public class JobTests : Play
 		Assert.Equal(15, Count("GoodItem"));
 		Assert.Equal("NCTimeFlash", State("ExplodeFlash"));
 		Assert.Equal("CameraTime", State("Camera"));
-		Assert.Equal("ChopsTime", State("Chops"));
+		Assert.Equal("ChopsTime", State("Character"));
 		Assert.Equal("NomsTime", State("Noms"));
 		Assert.Equal("NomsBackingWhistleAnim", State("NomsBacking"));
 		Assert.Equal("sfxNomsWhistle", Audio("Noms").clip.name);

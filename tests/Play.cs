@@ -54,7 +54,7 @@ public abstract class Play : IDisposable
 
 	protected MainCharHandler Main
 	{
-		get { return scene.chops.GetComponent<MainCharHandler>(); }
+		get { return scene.character.GetComponent<MainCharHandler>(); }
 	}
 
 	protected string Run(params string[] commands)
@@ -123,10 +123,10 @@ public abstract class Play : IDisposable
 	/// </summary>
 	protected GameObject Throw(string kind)
 	{
-		SpawnObjects spawn = scene.chops.GetComponent<SpawnObjects>();
+		SpawnObjects spawn = scene.character.GetComponent<SpawnObjects>();
 		GameObject prefab = kind == "BadItem" ? spawn.badItem : kind == "Coin" ? spawn.coin : spawn.goodItem;
 		GameObject item = ((GameObject)UnityEngine.Object.Instantiate(prefab, Vector3.zero, Quaternion.identity)).transform.GetChild(0).gameObject;
-		scene.chops.SendMessage("OnCollisionEnter2D", new Collision2D(item));
+		scene.character.SendMessage("OnCollisionEnter2D", new Collision2D(item));
 		Engine.Frame();
 		return item;
 	}

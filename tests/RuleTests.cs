@@ -14,7 +14,7 @@ public class RuleTests : Play
 		Run("up");
 		GameObject coin = Throw("Coin");
 		Assert.Contains("total=11", scene.Screen());
-		scene.chops.SendMessage("OnCollisionEnter2D", new Collision2D(coin));
+		scene.character.SendMessage("OnCollisionEnter2D", new Collision2D(coin));
 		Assert.Contains("total=11", scene.Screen());
 	}
 
@@ -43,7 +43,7 @@ public class RuleTests : Play
 		StartRound();
 		TimeUp();
 		Run("down", "wait 2.1", "down", "up", "down", "wait 0.5", "up", "wait 0.5");
-		Assert.Equal("ChopsClosed", State("Chops"));
+		Assert.Equal("ChopsClosed", State("Character"));
 	}
 
 	[Fact]
