@@ -116,11 +116,26 @@ public class GameScene
 	}
 
 	/// <summary>
-	/// The oldest thrown item that is still there and has not collided.
+	/// The thrown items that are still there and have not collided, oldest first.
 	/// </summary>
+	public static GameObject[] Thrown()
+	{
+		return Engine.Objects.Select(o => o.GetComponent<ItemHandler>()).Where(h => h != null && !h.bCollided).Select(h => h.gameObject).ToArray();
+	}
+
 	public static GameObject NextItem()
 	{
-		return Engine.Objects.Select(o => o.GetComponent<ItemHandler>()).FirstOrDefault(h => h != null && !h.bCollided)?.gameObject;
+		return Thrown().FirstOrDefault();
+	}
+
+	/// <summary>
+	/// The item touches the character, then one frame runs.
+	/// </summary>
+	public void Hit(GameObject item)
+	{
+		if (item != null)
+			character.SendMessage("OnCollisionEnter2D", new Collision2D(item));
+		Engine.Frame();
 	}
 
 	/// <summary>
@@ -136,10 +151,7 @@ public class GameScene
 			Engine.Click(words[0] == "down");
 			break;
 		case "hit":
-			GameObject item = NextItem();
-			if (item != null)
-				character.SendMessage("OnCollisionEnter2D", new Collision2D(item));
-			Engine.Frame();
+			Hit(NextItem());
 			break;
 		case "press store":
 			Find<NCStoreHandler>().purchaseIAP();

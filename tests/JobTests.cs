@@ -89,7 +89,7 @@ public class JobTests : Play
 		Assert.Equal("ChopsBelch", State("Character"));
 		Run("wait 7");
 		Assert.False(Main.bGameOver);
-		string[] thrown = Engine.Objects.Select(o => o.GetComponent<ItemHandler>()).Where(h => h != null && !h.bCollided).Select(h => h.gameObject.name).ToArray();
+		string[] thrown = GameScene.Thrown().Select(item => item.name).ToArray();
 		Assert.True(thrown.Count(item => item == "GoodItem") >= 50);
 		Assert.DoesNotContain("BadItem", thrown);
 	}

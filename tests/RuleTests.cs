@@ -14,7 +14,7 @@ public class RuleTests : Play
 		Run("up");
 		GameObject coin = Throw("Coin");
 		Assert.Contains("total=11", scene.Screen());
-		scene.character.SendMessage("OnCollisionEnter2D", new Collision2D(coin));
+		scene.Hit(coin);
 		Assert.Contains("total=11", scene.Screen());
 	}
 
