@@ -142,7 +142,6 @@ namespace UnityEngine
 
 	public enum ForceMode2D
 	{
-		Force,
 		Impulse
 	}
 
@@ -154,8 +153,7 @@ namespace UnityEngine
 
 		public void AddForce(Vector2 force, ForceMode2D mode)
 		{
-			float scale = (mode == ForceMode2D.Impulse ? 1 : Time.deltaTime) / mass;
-			velocity = new Vector2(velocity.x + force.x * scale, velocity.y + force.y * scale);
+			velocity = new Vector2(velocity.x + force.x / mass, velocity.y + force.y / mass);
 		}
 	}
 

@@ -25,8 +25,7 @@ namespace UnityEngine.Purchasing
 
 	public enum PurchaseProcessingResult
 	{
-		Complete,
-		Pending
+		Complete
 	}
 
 	public static class AppleAppStore

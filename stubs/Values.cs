@@ -104,11 +104,6 @@ namespace UnityEngine
 		{
 			get { return time; }
 		}
-
-		public static float deltaTime
-		{
-			get { return Engine.frameTime; }
-		}
 	}
 
 	public enum RuntimePlatform
