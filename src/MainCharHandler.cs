@@ -399,9 +399,19 @@ public class MainCharHandler : MonoBehaviour
 		if(File.Exists (gameDataFilePath))
 		{
 			FileStream gameDataFile = File.Open(gameDataFilePath, FileMode.Open);
-			// A corrupt file or one holding an unexpected type throws from here, and the binder
+			GameData gameData;
+			// A corrupt file or one holding an unexpected type is not loaded, and the binder
 			// rejects any other type.
-			GameData gameData = (GameData)binaryFormatter.Deserialize(gameDataFile);
+			try
+			{
+				gameData = (GameData)binaryFormatter.Deserialize(gameDataFile);
+			}
+			catch(SerializationException e)
+			{
+				gameDataFile.Close();
+				print ("Save data not loaded: " + e.Message);
+				return;
+			}
 			highScore = gameData.highScore;
 			highCombo = gameData.highCombo;
 			totalGoodItems = gameData.totalGoodItems;

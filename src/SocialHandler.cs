@@ -12,6 +12,7 @@ public class SocialHandler : MonoBehaviour {
 	ILeaderboard maxComboLB;
 
 	IAchievement[] ncAch = new IAchievement[8];
+	string[] ncAchNames = { "100combo", "200combo", "400combo", "500total", "1000total", "2500total", "5000total", "10000total" };
 	string bundleID = "com.telronia.nomchops.";
 
 	bool bEditor;
@@ -19,6 +20,7 @@ public class SocialHandler : MonoBehaviour {
 
 	private void Start () {
 		if (openingApp) {
+			openingApp = false;
 			PlayGamesClientConfiguration config = new PlayGamesClientConfiguration.Builder().Build();
 			PlayGamesPlatform.DebugLogEnabled = true;
 			PlayGamesPlatform.InitializeInstance(config);
@@ -26,8 +28,7 @@ public class SocialHandler : MonoBehaviour {
 			PlayGamesPlatform.Activate();
 			Social.Active.Authenticate(Social.localUser, ProcessAuthentication);
 			GameCenterPlatform.ShowDefaultAchievementCompletionBanner(true);
-        }
-		if (!bEditor) {
+        } else if (!bEditor) {
             GameCenterPlatform.ShowDefaultAchievementCompletionBanner(true);
             Social.localUser.Authenticate(ProcessAuthentication);
 		}
@@ -84,10 +85,11 @@ public class SocialHandler : MonoBehaviour {
 	public void unlockAchievement (string achievementID) {
 		if (bSocialAuthorized && bEditor == false) {
 			for (int i = 0; i < 8; ++i) {
-				// Matches on the short id, but the report below sends the bundle-prefixed id.
-				if (ncAch[i].id == achievementID) {
+				// Matches on the short id; the report sends Android's own id, elsewhere the
+				// bundle-prefixed id.
+				if (ncAchNames[i] == achievementID) {
 					if (ncAch[i].percentCompleted != 100) {
-						string fullID = bundleID + achievementID;
+						string fullID = IsAndroid() ? ncAch[i].id : bundleID + achievementID;
 						// Copied so each callback gets its own index rather than the shared loop
 						// variable.
 						int index = i;
@@ -132,9 +134,9 @@ public class SocialHandler : MonoBehaviour {
 				foreach (IAchievement ach in achievements) {
 					if (ach.percentCompleted == 100) {
 						for (int i = 0; i < 8; ++i) {
-							string fullID = bundleID + ncAch[i].id;
-							// Server ids carry the bundle prefix; a match marks the local cache so
-							// unlockAchievement skips it.
+							string fullID = IsAndroid() ? ncAch[i].id : bundleID + ncAch[i].id;
+							// Server ids carry the bundle prefix off Android; a match marks the local
+							// cache so unlockAchievement skips it.
 							if (fullID == ach.id) {
 								ncAch[i].percentCompleted = 100;
 							}
@@ -154,15 +156,17 @@ public class SocialHandler : MonoBehaviour {
 				{
 					if (success) {
 						Debug.Log("Authenticated user!");
-						PlayGamesPlatform.Instance.ShowLeaderboardUI("CgkIhtv50N0WEAIQAA");
+						PlayGamesPlatform.Instance.ShowLeaderboardUI(highScoreLB.id);
 					} else {
 						Debug.Log("Authentication failed.");
 					}
 				}
 			);
 		}
-		// Runs immediately, without waiting for the sign-in callback above.
-		Social.ShowLeaderboardUI ();
+		else
+		{
+			Social.ShowLeaderboardUI ();
+		}
 	}
 
 	private bool IsAndroid() {

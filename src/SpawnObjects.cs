@@ -148,6 +148,8 @@ public class SpawnObjects : MonoBehaviour {
 
 	IEnumerator spawnObjectDelay(float delay) {
 		yield return new WaitForSeconds (delay);
+		if (bGameOver)
+			yield break;
 		GetComponent<ScoreHandler> ().showTotalScore ();
 		// While bChopsBelch2 is set, spawning is retried every second.
 		if (!MainCharAnim.bChopsBelch2) {

@@ -141,6 +141,11 @@ namespace GooglePlayGames
 			UnityEngine.Engine.Later(() => callback(authenticated = true));
 		}
 
+		public void SignOut()
+		{
+			authenticated = false;
+		}
+
 		public void Authenticate(ILocalUser user, Action<bool> callback)
 		{
 			user.Authenticate(callback);

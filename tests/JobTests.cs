@@ -1,5 +1,5 @@
+using System.IO;
 using System.Linq;
-using System.Runtime.Serialization;
 using ChartboostSDK;
 using KHD;
 using UnityEngine;
@@ -118,6 +118,9 @@ public class JobTests : Play
 		Assert.Equal(1, Count("ChopsExplosion(Clone)"));
 		Assert.Equal("Noms3Bombs", State("Noms"));
 		Assert.Equal("NCGameOver", State("NCTimeUp"));
+		int thrown = GameScene.Thrown().Length;
+		Run("wait 2");
+		Assert.Equal(thrown, GameScene.Thrown().Length);
 	}
 
 	[Fact]
@@ -205,16 +208,27 @@ public class JobTests : Play
 	}
 
 	[Fact]
-	public void Save_OtherTypeRefusedByBinder()
+	public void Save_OtherTypeRefusedByBinderAndCutFileStartsFresh()
 	{
 		Save(new System.Collections.Generic.List<int>());
 		Launch();
-		Assert.Throws<SerializationException>(() => Engine.Frame());
+		Run("wait 0.1");
+		Assert.Contains("Save data not loaded: Unexpected type in save data", Log);
+		Save(new GameData { highScore = 7 });
+		string path = Path.Combine(saveFolder, "gameData.dat");
+		File.WriteAllBytes(path, File.ReadAllBytes(path).Take(40).ToArray());
+		Launch();
+		StartRound();
+		TimeUp();
+		Assert.EndsWith("score=0 best=0", scene.Screen());
 	}
 
-	[Fact]
-	public void Achievements_ReportedOnceAndNotResent()
+	[Theory]
+	[InlineData(RuntimePlatform.IPhonePlayer, @"(\w+\.)+500total", @"(\w+\.)+1000total")]
+	[InlineData(RuntimePlatform.Android, "CgkIlNz-mKUKEAIQBA", "CgkIlNz-mKUKEAIQBQ")]
+	public void Achievements_ReportedOnceAndNotResent(RuntimePlatform platform, string first, string second)
 	{
+		Application.platform = platform;
 		Save(new GameData { totalGoodItems = 499 });
 		Launch();
 		StartRound();
@@ -225,8 +239,8 @@ public class JobTests : Play
 		Hit(1, NotBomb);
 		string[] reported = Log.Split('\n').Where(line => line.StartsWith("Ach SUCCESS")).ToArray();
 		Assert.Equal(2, reported.Length);
-		Assert.Matches(@"^Ach SUCCESS: (\w+\.)+500total\s*$", reported[0]);
-		Assert.Matches(@"^Ach SUCCESS: (\w+\.)+1000total\s*$", reported[1]);
+		Assert.Matches(@"^Ach SUCCESS: " + first + @"\s*$", reported[0]);
+		Assert.Matches(@"^Ach SUCCESS: " + second + @"\s*$", reported[1]);
 	}
 
 	[Fact]
@@ -240,6 +254,11 @@ public class JobTests : Play
 		Run("press leaderboards");
 		Assert.Equal("NCButtonLeaderboardsIconDepressed", State("LeaderboardsIcon"));
 		Assert.Contains("Leaderboard HighScoreChops: ", Log);
+		Launch();
+		Engine.Frame();
+		int shown = Log.Length;
+		Run("press leaderboards", "wait 0.1");
+		Assert.StartsWith("Leaderboard HighScoreChops: ", Log.Substring(shown).Split('\n').Single(line => line.StartsWith("Leaderboard")));
 	}
 
 	[Fact]

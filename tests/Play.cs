@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Runtime.Serialization.Formatters.Binary;
+using GooglePlayGames;
 using UnityEngine;
 using UnityEngine.Purchasing;
 using Xunit;
@@ -32,6 +33,7 @@ public abstract class Play : IDisposable
 	{
 		Console.SetOut(stdout);
 		UnityPurchasing.SetPaid("Remove Ads", false);
+		Application.platform = RuntimePlatform.IPhonePlayer;
 	}
 
 	/// <summary>
@@ -44,6 +46,7 @@ public abstract class Play : IDisposable
 		SocialHandler.bSocialAuthorized = false;
 		NCStoreHandler.bAdsRemoved = false;
 		MyLootsieTester.bLootsieInit = false;
+		PlayGamesPlatform.Instance.SignOut();
 		scene = new GameScene(saveFolder);
 	}
 
