@@ -59,14 +59,7 @@ public class RuleTests : Play
 	public void Restore_NotSupportedOffApplePlatforms()
 	{
 		Application.platform = RuntimePlatform.Android;
-		try
-		{
-			Run("wait 0.1", "press restore");
-		}
-		finally
-		{
-			Application.platform = RuntimePlatform.IPhonePlayer;
-		}
+		Run("wait 0.1", "press restore");
 		Assert.Contains("RestorePurchases FAIL. Not supported on this platform. Current = Android", Log);
 	}
 }
