@@ -16,10 +16,10 @@ public class ScoreHandler : MonoBehaviour {
 	
 	// Use this for initialization
 	void Start () {
-        totalScoreMesh = totalScore.GetComponent("TextMesh") as TextMesh;
-        comboScoreMesh = comboScore.GetComponent("TextMesh") as TextMesh;
-		totalScoreAnim = totalScore.GetComponent("Animator") as Animator;
-		comboScoreAnim = comboScore.GetComponent("Animator") as Animator;
+        totalScoreMesh = totalScore.GetComponent<TextMesh>();
+        comboScoreMesh = comboScore.GetComponent<TextMesh>();
+		totalScoreAnim = totalScore.GetComponent<Animator>();
+		comboScoreAnim = comboScore.GetComponent<Animator>();
 		lifeBarMaterial = lifeBar.GetComponent<Renderer>().material;
 	}
 	
