@@ -105,7 +105,7 @@ public class MainCharAnim : MonoBehaviour
 	{
 		Vector3 explosionPos = transform.position;
 		explosionPos.z -= 1;
-		chopsExplosionSprite = (GameObject)Instantiate (chopsExplosion, explosionPos, Quaternion.identity);
+		chopsExplosionSprite = Instantiate (chopsExplosion, explosionPos, Quaternion.identity);
 		// Alternates between the two death clips on each explosion.
 		if(deathAnim == 1)
 		{
@@ -121,7 +121,7 @@ public class MainCharAnim : MonoBehaviour
 	public void createBadItemBump(Vector3 pos)
 	{
 		pos.z -= 1;
-		badItemBumpSprite = (GameObject)Instantiate (badItemBump, pos, Quaternion.identity);
+		badItemBumpSprite = Instantiate (badItemBump, pos, Quaternion.identity);
 	}
 
 	public void playChopsTimeAnim()

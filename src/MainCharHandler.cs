@@ -512,7 +512,7 @@ public class MainCharHandler : MonoBehaviour
 			animHandler.playEatGoodItemAnim();
 			// Pitch rises with progress toward the checkpoint: at 5 of 10 it adds 5 × 0.025, which
 			// is 0.125.
-			itemAudioHandler.playEatGoodItem (eatGoodItemSound, curScore*(0.25f/(float)checkpoint));
+			itemAudioHandler.playEatGoodItem (eatGoodItemSound, curScore*(0.25f/checkpoint));
 			eatGoodItemSound++;
 			if(eatGoodItemSound == 4)
 			{

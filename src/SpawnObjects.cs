@@ -182,7 +182,7 @@ public class SpawnObjects : MonoBehaviour {
 	}
 
 	void spawnCoin() {
-		items [itemCount] = Instantiate (coin, Vector3.zero, Quaternion.identity) as GameObject;
+		items [itemCount] = Instantiate (coin, Vector3.zero, Quaternion.identity);
 		curItem = "Coin";
 		bDoubleBadItem = true;
 		bSpawnCoin = false;
@@ -191,7 +191,7 @@ public class SpawnObjects : MonoBehaviour {
 	}
 
 	void spawnBadItem(string previousItem) {
-		items [itemCount] = Instantiate (badItem, Vector3.zero, Quaternion.identity) as GameObject;
+		items [itemCount] = Instantiate (badItem, Vector3.zero, Quaternion.identity);
 		badItemCount = 0;
 		curItem = "BadItem";
 		if (previousItem == "BadItem") {
@@ -202,7 +202,7 @@ public class SpawnObjects : MonoBehaviour {
 	}
 
 	void spawnGoodItem() {
-		items [itemCount] = Instantiate (goodItem, Vector3.zero, Quaternion.identity) as GameObject;
+		items [itemCount] = Instantiate (goodItem, Vector3.zero, Quaternion.identity);
 		curItem = "GoodItem";
 		bDoubleBadItem = true;
 		updateTimer();
@@ -281,7 +281,7 @@ public class SpawnObjects : MonoBehaviour {
 			newItemAnim.speed = 1f;
 		}else {
 			// Gives 1.0, 1.1 or 1.2.
-			newItemAnim.speed = (float)Random.Range(0, 3) * 0.1f + 1.0f;
+			newItemAnim.speed = Random.Range(0, 3) * 0.1f + 1.0f;
 		}
 		prevAnimSpeed = newItemAnim.speed;
 

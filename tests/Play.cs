@@ -128,7 +128,7 @@ public abstract class Play : IDisposable
 	{
 		SpawnObjects spawn = scene.character.GetComponent<SpawnObjects>();
 		GameObject prefab = kind == "BadItem" ? spawn.badItem : kind == "Coin" ? spawn.coin : spawn.goodItem;
-		GameObject item = ((GameObject)UnityEngine.Object.Instantiate(prefab, Vector3.zero, Quaternion.identity)).transform.GetChild(0).gameObject;
+		GameObject item = UnityEngine.Object.Instantiate(prefab, Vector3.zero, Quaternion.identity).transform.GetChild(0).gameObject;
 		scene.Hit(item);
 		return item;
 	}
