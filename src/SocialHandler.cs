@@ -33,8 +33,7 @@ public class SocialHandler : MonoBehaviour {
             Social.localUser.Authenticate(ProcessAuthentication);
 		}
 
-		// These loops assume exactly eight achievements, the length of ncAch.
-		for (int i = 0; i < 8; ++i) {
+		for (int i = 0; i < ncAch.Length; ++i) {
 			ncAch[i] = Social.CreateAchievement();
 			ncAch[i].percentCompleted = 0;
 		}
@@ -84,7 +83,7 @@ public class SocialHandler : MonoBehaviour {
 
 	public void unlockAchievement (string achievementID) {
 		if (bSocialAuthorized && bEditor == false) {
-			for (int i = 0; i < 8; ++i) {
+			for (int i = 0; i < ncAch.Length; ++i) {
 				// Matches on the short id; the report sends Android's own id, elsewhere the
 				// bundle-prefixed id.
 				if (ncAchNames[i] == achievementID) {
@@ -133,7 +132,7 @@ public class SocialHandler : MonoBehaviour {
 			if (achievements.Length > 0) {
 				foreach (IAchievement ach in achievements) {
 					if (ach.percentCompleted == 100) {
-						for (int i = 0; i < 8; ++i) {
+						for (int i = 0; i < ncAch.Length; ++i) {
 							string fullID = IsAndroid() ? ncAch[i].id : bundleID + ncAch[i].id;
 							// Server ids carry the bundle prefix off Android; a match marks the local
 							// cache so unlockAchievement skips it.

@@ -163,8 +163,8 @@ public class SpawnObjects : MonoBehaviour {
 	void updateTimer() {
 		int pourTimer = timerLimit;
 		if (bGoodItemPour) {
-			// During a pour the bar scales to 50, matching pourAmount, and timeout is not checked.
-			pourTimer = 50;
+			// During a pour the bar scales to pourAmount, and timeout is not checked.
+			pourTimer = pourAmount;
 		}
 		curTimer++;
 		// InverseLerp clamps to 0..1, and the cutoff never drops below 0.005. Example: 10 of 25
